@@ -1,4 +1,3 @@
-using DBConnectionAndFunctios.CommonCode;
 using DBConnectionAndFunctios.DAL;
 using Ini;
 using System;
