@@ -8,7 +8,7 @@ namespace Ini
     /// </summary>
     public class IniFile
     {
-        public string path;
+        readonly string path;
 
         public IniFile(string INIPath)
         {
