@@ -7,8 +7,8 @@ public class IniFileTests
     [Fact]
     public void ReadsTheDataPathOfTheAccessSectionAndEmptyForAMissingKey()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-        File.WriteAllText(Path.Combine(dir, "writepad.ini"), "[Other]\nData Path=/wrong/\n[Access]\nData Path=/data/\n");
+        string dir = Pad.NewFolder();
+        File.WriteAllText(dir + "writepad.ini", "[Other]\nData Path=/wrong/\n[Access]\nData Path=/data/\n");
 
         var ini = new IniFile(dir + "\\writepad.ini");
 
