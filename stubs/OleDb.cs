@@ -24,18 +24,6 @@ namespace System.Data.OleDb
         public void Close() { Sqlite.Close(); }
 
         public void Dispose() { Sqlite.Dispose(); }
-
-        public DataTable GetSchema(string collectionName)
-        {
-            var tables = new DataTable(collectionName);
-            tables.Columns.Add("TABLE_NAME");
-            tables.Columns.Add("TABLE_TYPE");
-            using (var command = new SqliteCommand("SELECT name FROM sqlite_master WHERE type = 'table'", Sqlite))
-            using (var reader = command.ExecuteReader())
-                while (reader.Read())
-                    tables.Rows.Add(reader.GetString(0), "TABLE");
-            return tables;
-        }
     }
 
     public class OleDbCommand : IDisposable

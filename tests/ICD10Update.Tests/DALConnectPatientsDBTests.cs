@@ -38,11 +38,19 @@ public class DALConnectPatientsDBTests
     }
 
     [Fact]
-    public void ExecQueryReturnDtReturnsTheTableListAndTheRows()
+    public void ExecQueryNoReturnThrowsWhenTheWriteFails()
+    {
+        var noDatabases = new DALConnectPatientsDB(Pad.NewFolder(), folder);
+
+        Assert.ThrowsAny<Exception>(() => noDatabases.ExecQueryNoReturn("Insert Into Dx(ICD) Values('R05.1')", noDatabases.DBOAConnstring));
+    }
+
+    [Fact]
+    public void ExecQueryReturnDtReturnsOnlyTheRows()
     {
         var dt = db.ExecQueryReturnDt("SELECT ICD FROM Dx", db.DBOAConnstring);
 
-        Assert.Equal(new[] { "Dx", "" }, dt.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["TABLE_NAME"])));
-        Assert.Equal("J06.9", dt.Rows[1]["ICD"]);
+        Assert.Equal(new[] { "ICD" }, dt.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName));
+        Assert.Equal(new[] { "J06.9" }, dt.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["ICD"])));
     }
 }

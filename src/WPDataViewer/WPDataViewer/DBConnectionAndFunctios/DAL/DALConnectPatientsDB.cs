@@ -115,7 +115,6 @@ namespace DBConnectionAndFunctios.DAL
                 {
 
                     connection.Open();
-                     dt = connection.GetSchema("Tables");
                     using (var adapter2 = new OleDbDataAdapter(query, connection))
                             adapter2.Fill(dt);
                     connection.Close();
@@ -178,7 +177,7 @@ namespace DBConnectionAndFunctios.DAL
                 s = s + "\n Error :- " + query + " " + exp.Message;
                 s = s + "\n StackTrace :- " + exp.StackTrace;
 
-            
+                throw;
             }
             finally
             {
