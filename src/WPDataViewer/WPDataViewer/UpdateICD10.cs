@@ -37,7 +37,6 @@ namespace WPDataViewer
             {
                 txtSelectPath.Text = obj.SelectedPath;
                 txtSelectPath.Text = txtSelectPath.Text + "\\";
-                Environment.SpecialFolder root = obj.RootFolder;
             }
         }
 
@@ -45,7 +44,6 @@ namespace WPDataViewer
         {
             string TargetDB = "";
             string AppPath = "";
-            string CheckDBPath = Inifilepath1;
             if(string.IsNullOrEmpty(txtSelectPath.Text))
             {
                 MessageBox.Show("Please Select datapath", "Error",MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
@@ -65,7 +63,6 @@ namespace WPDataViewer
             string CPTDBconnstring = "", PDBconnstring = "", OADBconnStr = "";
             DateTime ExpDate = new DateTime();
             DateTime current = DateTime.Now;
-            string currDate = "";
 
             OleDbDataReader dr = null;
 
