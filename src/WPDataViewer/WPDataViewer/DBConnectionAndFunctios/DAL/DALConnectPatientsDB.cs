@@ -115,8 +115,8 @@ namespace DBConnectionAndFunctios.DAL
                 {
 
                     connection.Open();
-                    using (var adapter2 = new OleDbDataAdapter(query, connection))
-                            adapter2.Fill(dt);
+                    using (var adapter = new OleDbDataAdapter(query, connection))
+                            adapter.Fill(dt);
                     connection.Close();
 
                 }
