@@ -14,8 +14,8 @@ namespace WPDataViewer
     public class UpdateICD10 : Form
     {
         public string Inifilepath;
-        public string Inifilepath1;
-        public static string TargetDB3;
+        public string AppFolderPath;
+        public static string DataPath;
         private TextBox txtSelectPath;
         private Button btnBrowse;
         private Label label1;
@@ -51,7 +51,7 @@ namespace WPDataViewer
             else
             {
                 TargetDB = txtSelectPath.Text;
-                AppPath = Inifilepath1;
+                AppPath = AppFolderPath;
                 OpenDataBaseConnection(TargetDB, AppPath);
                
             }
@@ -67,10 +67,10 @@ namespace WPDataViewer
             OleDbDataReader dr = null;
 
             DALConnectPatientsDB myDB = new DALConnectPatientsDB(TargetDB, AppPath);
-            DALConnectPatientsDB myDB1 = new DALConnectPatientsDB(AppPath, AppPath);
+            DALConnectPatientsDB myAppDB = new DALConnectPatientsDB(AppPath, AppPath);
             CPTDBconnstring = myDB.DBOAConnstring;
             PDBconnstring = myDB.DBPatientConnstring1;
-            OADBconnStr = myDB1.DBOAConnstring;
+            OADBconnStr = myAppDB.DBOAConnstring;
             try
             {
                 myselect = "SELECT * from Settings where Category = 'Support Expiration Date'";
@@ -89,34 +89,34 @@ namespace WPDataViewer
                     label2.Text = "Please wait... ICD-10 codes are being updated.";
                     label2.Refresh();
                     myselect = "Select * from UpdatedICD10";
-                    OleDbDataReader dr1 = myDB.ExecQuery(myselect, OADBconnStr);
-                    if (dr1.HasRows)
+                    OleDbDataReader drUpdatedICD10 = myDB.ExecQuery(myselect, OADBconnStr);
+                    if (drUpdatedICD10.HasRows)
                     {
-                        while (dr1.Read())
+                        while (drUpdatedICD10.Read())
                         {
                             string ICD = "";
                             string Description = "";
 
-                            if (!string.IsNullOrEmpty(Convert.ToString(dr1["newcode"])))
+                            if (!string.IsNullOrEmpty(Convert.ToString(drUpdatedICD10["newcode"])))
                             {
-                                ICD = Convert.ToString(dr1["newcode"]);
+                                ICD = Convert.ToString(drUpdatedICD10["newcode"]);
                             }
-                            if (!string.IsNullOrEmpty(Convert.ToString(dr1["description"])))
+                            if (!string.IsNullOrEmpty(Convert.ToString(drUpdatedICD10["description"])))
                             {
 
-                                Description = Convert.ToString(dr1["description"]);
+                                Description = Convert.ToString(drUpdatedICD10["description"]);
                             }
                             ICD = ICD.Replace("'", "''");
                             Description = Description.Replace("'", "''");
 
                             myselect = "Select * from  Dx Where   ICD = '" + ICD + "' and CodingSystem='" + "icd10" + "'";
-                            OleDbDataReader dr4 = myDB.ExecQuery(myselect, CPTDBconnstring);
-                            if (dr4.HasRows)
+                            OleDbDataReader drDx = myDB.ExecQuery(myselect, CPTDBconnstring);
+                            if (drDx.HasRows)
                             {
                                 ICDIndex = 1;
                             }
-                            dr4.Dispose();
-                            dr4.Close();
+                            drDx.Dispose();
+                            drDx.Close();
                             if (ICDIndex == 0)
                             {
                                 // Description1 field without Formatting
@@ -133,13 +133,13 @@ namespace WPDataViewer
                             }
                             ICDIndex = 0;
                             myselect = "Select * from  ICD10 Where   ICD = '" + ICD + "' and CodingSystem='" + "icd10" + "'";
-                            OleDbDataReader dr5 = myDB.ExecQuery(myselect, CPTDBconnstring);
-                            if (dr5.HasRows)
+                            OleDbDataReader drICD10 = myDB.ExecQuery(myselect, CPTDBconnstring);
+                            if (drICD10.HasRows)
                             {
                                 ICDIndex = 1;
                             }
-                            dr5.Dispose();
-                            dr5.Close();
+                            drICD10.Dispose();
+                            drICD10.Close();
                             if (ICDIndex == 0)
                             {
                                 // Description1 field without Formatting
@@ -156,13 +156,13 @@ namespace WPDataViewer
                             }
                             ICDIndex = 0;
                             myselect = "Select * from  ICD10Codes Where   ICD = '" + ICD + "' and CodingSystem='" + "icd10" + "'";
-                            OleDbDataReader dr6 = myDB.ExecQuery(myselect, CPTDBconnstring);
-                            if (dr6.HasRows)
+                            OleDbDataReader drICD10Codes = myDB.ExecQuery(myselect, CPTDBconnstring);
+                            if (drICD10Codes.HasRows)
                             {
                                 ICDIndex = 1;
                             }
-                            dr6.Dispose();
-                            dr6.Close();
+                            drICD10Codes.Dispose();
+                            drICD10Codes.Close();
                             if (ICDIndex == 0)
                             {
                                 // Description1 field without Formatting
@@ -180,8 +180,8 @@ namespace WPDataViewer
                             ICDIndex = 0;
                         }
                     }
-                    dr1.Dispose();
-                    dr1.Close();
+                    drUpdatedICD10.Dispose();
+                    drUpdatedICD10.Close();
                     ICDIndex = 0;
                     label2.Text = "";
                     label2.Refresh();
@@ -208,10 +208,10 @@ namespace WPDataViewer
             Inifilepath = Inifilepath + "\\writepad.ini";
 
             IniFile IniFile = new IniFile(Inifilepath);
-            TargetDB3 = IniFile.IniReadValue("Access", "Data Path");
-            Inifilepath1 = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-            Inifilepath1 = Inifilepath1 + "\\";
-            txtSelectPath.Text = TargetDB3;
+            DataPath = IniFile.IniReadValue("Access", "Data Path");
+            AppFolderPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+            AppFolderPath = AppFolderPath + "\\";
+            txtSelectPath.Text = DataPath;
         }
 
         protected override void Dispose(bool disposing)
